@@ -1,0 +1,38 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Rigidbody))]
+[RequireComponent(typeof(BoxCollider))]
+[AddComponentMenu("MyGame/assembly/SkyPort")]
+public class SkyPort : MonoBehaviour {
+
+	private const int PLAYER_RUN = 0;
+
+	private const int PLAYER_FLYING = 5;
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+
+	void OnTriggerEnter( Collider col ){
+		// The collider is turned off first so the player's own collider can only trigger this
+		// portal once.
+		if( col.tag.CompareTo("Player")==0 ){
+			this.collider.enabled = false;
+			GameManager.Instance.openFlashGameScreen();
+			// Each portal toggles the state, so one portal sends the player into flight and the
+			// next brings them back to running.
+			if( Player.Instance.state==PLAYER_FLYING ){
+				Player.Instance.state = PLAYER_RUN;
+			}else{
+				Player.Instance.state = PLAYER_FLYING;
+				GameManager.Instance.openStepAlert("天空幻境");
+			}
+			GameManager.Instance.myAudio.PlayOneShot(GameManager.Instance.flySound);
+		}
+	}
+
+}

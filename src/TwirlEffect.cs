@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu("Image Effects/Twirl")]
+public class TwirlEffect : ImageEffectBase {
+  public Vector2 radius = new Vector2(0.3f, 0.3f);
+  public float angle = 50.0f;
+  public Vector2 center = new Vector2(0.5f, 0.5f);
+
+  void OnRenderImage (RenderTexture source, RenderTexture destination) {
+    // Angle, center and radius are read on every render, so inspector changes apply at once.
+    ImageEffects.RenderDistortion (material, source, destination, angle, center, radius);
+  }
+}
