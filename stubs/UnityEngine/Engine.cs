@@ -165,7 +165,7 @@ namespace UnityEngine
             if (_methods.TryGetValue(key, out found)) return found;
             for (Type t = type; found == null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length <= 1) { found = m; break; }
+                    if (m.Name == name) { found = m; break; }
             return _methods[key] = found;
         }
 
