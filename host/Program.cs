@@ -12,7 +12,6 @@ public static class Program
 		Console.OutputEncoding = Encoding.UTF8;
 		Scenes.Register();
 		Engine.Load("start");
-		Engine.Frame();
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
 		{

@@ -66,7 +66,10 @@ namespace UnityEngine
             Random.generator = new System.Random(Seed);
         }
 
-        /// <summary>Destroys the scene's objects, builds the scene of that name and wakes its objects.</summary>
+        /// <summary>
+        /// Destroys the scene's objects, builds the scene of that name, and runs Awake on its
+        /// objects, then Start, as Unity does before the scene's first Update.
+        /// </summary>
         public static void Load(string name)
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null && !go.isPrefab) Remove(go);
@@ -77,6 +80,7 @@ namespace UnityEngine
             finally { loading = false; }
             Debug.Log("[scene] " + name);
             foreach (GameObject go in ActiveObjects()) foreach (Component c in go.components.ToArray()) WakeUp(c);
+            StartAll();
         }
 
         /// <summary>Holds the key through the next frame, which sees it go down.</summary>
@@ -94,15 +98,7 @@ namespace UnityEngine
             anyKeyDown = _pressed.Count > 0;
             _pressed.Clear();
 
-            for (bool again = true; again; )
-            {
-                again = false;
-                foreach (MonoBehaviour b in Behaviours())
-                {
-                    if (!b.awoken) Awake(b);
-                    if (!b.started && b.enabled && b.alive) { b.started = true; again = true; Send(b, "Start", null); }
-                }
-            }
+            StartAll();
             if (input != null) input();
             foreach (MonoBehaviour b in Behaviours()) if (b.started && b.enabled && b.alive && b.gameObject.activeInHierarchy) Send(b, "Update", null);
             foreach (Object a in Object.FindObjectsOfType(typeof(Animation))) ((Animation)a).Advance(Time.deltaTime);
@@ -119,6 +115,20 @@ namespace UnityEngine
                 string name = _pending;
                 _pending = null;
                 Load(name);
+            }
+        }
+
+        /// <summary>Awake where an object was inactive until now, and Start where it is due.</summary>
+        static void StartAll()
+        {
+            for (bool again = true; again; )
+            {
+                again = false;
+                foreach (MonoBehaviour b in Behaviours())
+                {
+                    if (!b.awoken) Awake(b);
+                    if (!b.started && b.enabled && b.alive) { b.started = true; again = true; Send(b, "Start", null); }
+                }
             }
         }
 
