@@ -214,9 +214,13 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void FlySpringAndCarPickups()
+	public void HotMissileSpringCarAndFlyPickups()
 	{
 		StartRun("DaiNa_FlyLevel=2");
+		GameObject hotMissile = Place(Item.HOT_MISSILE, 0, 2);
+		Frames(2);
+		Assert.False(hotMissile);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(HotMissile)));
 		Place(Item.SPRING, 0, 2);
 		Assert.True(Until(() => Runner.state == Player.UP, 30));
 		Frames(40);
