@@ -302,6 +302,11 @@ public class RunTests : GameTest
 		Assert.True(Until(() => Z >= 500, 6000));
 		Frames(1);
 		Assert.Equal("500米", Text("gamePage/alert/Label"));
+		TweenPosition slide = Ui("gamePage/alert").GetComponent<TweenPosition>();
+		Assert.True(slide.enabled);
+		Frames(90);
+		Assert.False(slide.enabled);
+		Assert.Equal(slide.to, slide.transform.localPosition);
 		Assert.True(Until(() => Boss.Instance != null, 8000));
 		Frames(1);
 		Assert.NotNull(Ui("gamePage/flashGameScreen(Clone)"));
