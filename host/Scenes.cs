@@ -86,11 +86,11 @@ public static class Scenes
 		game.studyPage = Page("studyPage", "closeButton");
 		game.plane = Engine.Prefab("plane").transform;
 		game.bossFireBall = Engine.Prefab("bossFireBall").AddComponent<BossFireBall>().transform;
-		game.hotMissile = Box(Engine.Prefab("hotMissile").AddComponent<HotMissile>().gameObject, 0.5f, 0.5f, 0.5f, 0).transform;
+		game.hotMissile = Box(Engine.Prefab("hotMissile").AddComponent<HotMissile>().gameObject, 0.5f, 0.5f, 0.5f).transform;
 		Boss boss = Engine.Prefab("boss").AddComponent<Boss>();
 		boss.tag = "NPC";
 		boss.goalPoint = new Vector3(0, 3, 0);
-		Box(boss.gameObject, 3, 5, 2, 0);
+		Box(boss.gameObject, 3, 5, 2);
 		game.boss = boss.transform;
 		game.goldParticle = Particle("goldParticle");
 		game.boomParticle = Particle("boomParticle");
@@ -108,8 +108,8 @@ public static class Scenes
 		steps.stepOneGroupBlock = steps.stepTwoGroupBlock = steps.stepThreeGroupBlock = steps.stepFourGroupBlock = road;
 		steps.stepFiveGroupBlock = new Transform[] { Group("bossGroup") };
 		steps.bufferGroupBlock = Group("bufferGroup");
-		steps.skyPort = Box(Engine.Prefab("skyPort").AddComponent<SkyPort>().gameObject, 3, 6, 1, 0).transform;
-		steps.buildBoss = Box(Engine.Prefab("buildBoss").AddComponent<BuildBoss>().gameObject, 3, 6, 1, 0).transform;
+		steps.skyPort = Box(Engine.Prefab("skyPort").AddComponent<SkyPort>().gameObject, 3, 6, 1).transform;
+		steps.buildBoss = Box(Engine.Prefab("buildBoss").AddComponent<BuildBoss>().gameObject, 3, 6, 1).transform;
 		steps.magnet = MakeItem(Engine.Prefab("magnet"), Item.MAGNET).transform;
 	}
 
@@ -147,13 +147,13 @@ public static class Scenes
 			case "turnGroup":
 				Put(group, Item.GOLD, 0, 5);
 				Put(group, Item.GOLD, 0, 35);
-				Box(Child(group, "turn", 0, 20).AddComponent<MapTurn>().gameObject, 3, 2, 3, 0);
+				Box(Child(group, "turn", 0, 20).AddComponent<MapTurn>().gameObject, 3, 2, 3);
 				break;
 			case "bossGroup":
 				Put(group, Item.HOT_MISSILE, 0, 10);
 				Put(group, Item.GOLD, 0, 20);
 				Put(group, Item.HOT_MISSILE, 0, 30);
-				Box(Child(group, "bossGoal", -1, 20).AddComponent<BossGoal>().gameObject, 0.8f, 2, 1, 0);
+				Box(Child(group, "bossGoal", -1, 20).AddComponent<BossGoal>().gameObject, 0.8f, 2, 1);
 				break;
 			default:
 				for (int z = 10; z <= 30; z += 10) Put(group, Item.GOLD, 0, z);
@@ -170,14 +170,14 @@ public static class Scenes
 		// Walls stand 2 high, a low wall 0.6, so that a jump clears it; missiles face the runner.
 		float height = itemID == Item.WALL || itemID == Item.WALL_STRONG ? 2 : itemID == Item.WALL_DOWN ? 0.6f : 1;
 		if (itemID == Item.MISSILE) go.transform.localRotation = Quaternion.Euler(0, 180, 0);
-		return Box(go, 0.6f, height, 0.6f, 0);
+		return Box(go, 0.6f, height, 0.6f);
 	}
 
-	/// <summary>A box standing on the ground (or at y), width along x, depth along z.</summary>
-	static GameObject Box(GameObject go, float width, float height, float depth, float y)
+	/// <summary>A box standing on the ground, width along x, depth along z.</summary>
+	static GameObject Box(GameObject go, float width, float height, float depth)
 	{
 		BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, y + height / 2, 0);
+		box.center = new Vector3(0, height / 2, 0);
 		box.size = new Vector3(width, height, depth);
 		return go;
 	}
@@ -187,7 +187,7 @@ public static class Scenes
 	{
 		GameObject runner = Engine.Prefab(name);
 		runner.tag = "Player";
-		Box(runner, 0.5f, 1.8f, 0.5f, 0);
+		Box(runner, 0.5f, 1.8f, 0.5f);
 		runner.AddComponent<Rigidbody>();
 		runner.AddComponent<Animation>();
 		Player player = runner.AddComponent<Player>();

@@ -162,10 +162,15 @@ namespace UnityEngine
         {
             MethodInfo m = Method(b.GetType(), message);
             if (m == null) return false;
-            int count = m.GetParameters().Length;
-            try { m.Invoke(b, count == 0 ? null : new object[] { arg }); }
-            catch (TargetInvocationException e) { Debug.Log("[error] " + b.GetType().Name + "." + message + ": " + e.InnerException); }
+            Invoke(b, m, m.GetParameters().Length == 0 ? null : new object[] { arg });
             return true;
+        }
+
+        /// <summary>As in Unity, a script's exception is logged and the frame goes on.</summary>
+        static void Invoke(MonoBehaviour b, MethodInfo m, object[] args)
+        {
+            try { m.Invoke(b, args); }
+            catch (TargetInvocationException e) { Debug.Log("[error] " + b.GetType().Name + "." + m.Name + ": " + e.InnerException); }
         }
 
         static MethodInfo Method(Type type, string name)
@@ -329,11 +334,10 @@ namespace UnityEngine
                 foreach (Component c in camera.gameObject.components.ToArray())
                 {
                     var b = c as MonoBehaviour;
-                    if (b == null || !b.started || !b.enabled || !b.alive || Method(b.GetType(), "OnRenderImage") == null) continue;
+                    MethodInfo m = b == null ? null : Method(b.GetType(), "OnRenderImage");
+                    if (m == null || !b.started || !b.enabled || !b.alive) continue;
                     var target = new RenderTexture(Screen.width, Screen.height, 24);
-                    MethodInfo m = Method(b.GetType(), "OnRenderImage");
-                    try { m.Invoke(b, new object[] { image, target }); }
-                    catch (TargetInvocationException e) { Debug.Log("[error] " + b.GetType().Name + ".OnRenderImage: " + e.InnerException); }
+                    Invoke(b, m, new object[] { image, target });
                     image = target;
                 }
             }
