@@ -315,8 +315,8 @@ namespace UnityEngine
                     var pair = (a.collider as Collider, b.collider as Collider);
                     now.Add(pair);
                     if (_touching.Contains(pair)) continue;
-                    foreach (Component c in a.collider.gameObject.components.ToArray()) if (c is MonoBehaviour && c.alive) Send((MonoBehaviour)c, "OnTriggerEnter", b.collider);
-                    foreach (Component c in b.collider.gameObject.components.ToArray()) if (c is MonoBehaviour && c.alive) Send((MonoBehaviour)c, "OnTriggerEnter", a.collider);
+                    a.collider.gameObject.SendMessage("OnTriggerEnter", b.collider, SendMessageOptions.DontRequireReceiver);
+                    b.collider.gameObject.SendMessage("OnTriggerEnter", a.collider, SendMessageOptions.DontRequireReceiver);
                 }
             }
             _touching.Clear();

@@ -112,7 +112,7 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 var b = c as MonoBehaviour;
-                if (b != null && Engine.Send(b, methodName, value)) received = true;
+                if (b != null && b.alive && Engine.Send(b, methodName, value)) received = true;
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.Log("SendMessage " + methodName + " has no receiver!");
