@@ -339,8 +339,8 @@ public class Player : MonoBehaviour
 			{
 				if (state == DOWN)
 				{
-					// Holding down during a slide keeps it going for another half second.
-					_stateTimer = 0.5f;
+					// Holding down during a slide keeps at least another half second of it.
+					_stateTimer = Mathf.Max(_stateTimer, 0.5f);
 				}
 				else
 				{
@@ -374,7 +374,7 @@ public class Player : MonoBehaviour
 			{
 				if (state == DOWN)
 				{
-					_stateTimer=0.5f;
+					_stateTimer=Mathf.Max(_stateTimer, 0.5f);
 				}
 				else
 				{

@@ -618,15 +618,15 @@ public class PlayerManager : MonoBehaviour {
 
 	private void changeRole(){
 
+		if(_currentShowRole!=null ){
+
+			// The old preview is destroyed before the new one is made, so only one model shows
+			// at a time.
+			Destroy(_currentShowRole.gameObject);
+
+		}
+
 		if( _CurrentID>=0 && _CurrentID<showRoles.Length ){
-
-			if(_currentShowRole!=null ){
-
-				// The old preview is destroyed before the new one is made, so only one model shows
-				// at a time.
-				Destroy(_currentShowRole.gameObject);
-
-			}
 
 			_currentShowRole = Instantiate(showRoles[_CurrentID], Vector3.zero, Quaternion.identity ) as ShowRole;
 
@@ -806,7 +806,7 @@ public class PlayerManager : MonoBehaviour {
 
 		int deltaPoints = (int)json["deltaPoints"];
 
-		int remainPoints = (int)json["remainPoints"];
+		int remainPoints = int.Parse(json["remainPoints"].ToString());
 
 		if( deltaPoints>0 ){
 

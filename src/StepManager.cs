@@ -399,10 +399,13 @@ public class StepManager : MonoBehaviour
         else
         {
             //杀死Boss
-            Instantiate(GameManager.Instance.boomParticle,Boss.Instance.myTransform.position+Boss.Instance.goalPoint,Quaternion.identity);
+            if(Boss.Instance!=null)
+            {
+                Instantiate(GameManager.Instance.boomParticle,Boss.Instance.myTransform.position+Boss.Instance.goalPoint,Quaternion.identity);
+                Boss.Instance.destroySelf();//自爆
+            }
             GameManager.Instance.myAudio.PlayOneShot(GameManager.Instance.boomSound);
             state=STEP_OVER;
-            Boss.Instance.destroySelf();//自爆
             // Reuses the first downhill decoration on the last block.
             buildGroupBlock(stepThreeGroupBlock[0]);
             GameManager.Instance.score+=6000;

@@ -360,6 +360,19 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void ABossThatIsGoneBeforeItsHpRunsOutCountsAsKilled()
+	{
+		StartRun();
+		Assert.True(Until(() => Ui("gamePage/bossHpUI(Clone)") != null, 12000));
+		int score = Game.score;
+		Boss.Instance.destroySelf();
+		Frames(3);
+		Assert.InRange(Game.score - score, 6000, 6030);
+		Assert.NotNull(Ui("gamePage/successKillBoss(Clone)"));
+		Assert.Contains("进入第6阶段", Log);
+	}
+
+	[Fact]
 	public void DeathEndsTheRunAndSavesItsTotals()
 	{
 		Saved("Gold=50", "Best_Score=10");

@@ -32,10 +32,10 @@ public class SsjjAdsSDK
 	/// <summary>For tests alone: points earned on the offer wall.</summary>
 	public static void earnPoints(int points) { _points += points; }
 
-	/// <summary>As the native SDK does, to the scene object that handles the message.</summary>
+	/// <summary>As the native SDK does, to the scene object that handles the message; the points left come as a quoted string.</summary>
 	static void answer(int deltaPoints)
 	{
-		string json = "{\"deltaPoints\": " + deltaPoints + ", \"remainPoints\": " + _points + "}";
+		string json = "{\"deltaPoints\": " + deltaPoints + ", \"remainPoints\": \"" + _points + "\"}";
 		foreach (Object o in Object.FindObjectsOfType(typeof(GameObject)))
 			((GameObject)o).SendMessage("onPointsChange", json, SendMessageOptions.DontRequireReceiver);
 	}

@@ -151,6 +151,7 @@ namespace UnityEngine
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Abs(float f) { return Math.Abs(f); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
 
         public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
 
