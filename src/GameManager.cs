@@ -271,7 +271,7 @@ public class GameManager : MonoBehaviour {
 		_scoreLabel.text		= Mathf.RoundToInt(score + Player.Instance.myTransform.position.z).ToString();
 		_goldLabel.text			= gold.ToString();
 		_magnetLabel.text		= Mathf.FloorToInt(Player.Instance.magnetTimer).ToString();
-		if(Player.Instance.state == 1){
+		if(Player.Instance.state == Player.FLY){
 			_flyLabel.text	= Mathf.FloorToInt(Player.Instance.stateTimer).ToString();
 		}else{
 			_flyLabel.text	= "0";

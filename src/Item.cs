@@ -72,22 +72,22 @@ public class Item : MonoBehaviour {
 					Player.Instance.reductionHp();
 					break;
 				case WALL_DOWN:
-					// A low wall does no harm while Player.state is 4.
-					if(Player.Instance.state != 4){
+					// A low wall does no harm while the player slides.
+					if(Player.Instance.state != Player.DOWN){
 						Player.Instance.reductionHp();
 					}
 					break;
 				case FLY:
-					// Fly and magnet pickups are ignored while Player.state is 2, and then the
+					// Fly and magnet pickups are ignored while the player is dying, and then the
 					// item stays in place.
-					if(Player.Instance.state != 2){
-						Player.Instance.state	= 1;
+					if(Player.Instance.state != Player.DEATH){
+						Player.Instance.state	= Player.FLY;
 						GameManager.Instance.score		+= score;
 						Destroy(gameObject);
 					}
 					break;
 				case MAGNET:
-					if(Player.Instance.state != 2){
+					if(Player.Instance.state != Player.DEATH){
 						Player.Instance.openMagnet();
 						GameManager.Instance.score		+= score;
 						Destroy(gameObject);
@@ -105,14 +105,14 @@ public class Item : MonoBehaviour {
 					openHit();
 					break;
 				case SPRING:
-					Player.Instance.state			= 3;
+					Player.Instance.state			= Player.UP;
 					Player.Instance.setUpSpeed(16);
 					Player.Instance.currentSpeed	= 10;
 					GameManager.Instance.myAudio.PlayOneShot(GameManager.Instance.springSound);
 					break;
 				case WALL_STRONG:
-					// A strong wall kills outright unless state is 1 or godTimer is still running.
-					if(Player.Instance.state != 1 && Player.Instance.godTimer <= 0){
+					// A strong wall kills outright unless the player flies or godTimer is still running.
+					if(Player.Instance.state != Player.FLY && Player.Instance.godTimer <= 0){
 						Player.Instance.death();
 					}
 					break;

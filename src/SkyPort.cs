@@ -5,10 +5,6 @@ using UnityEngine;
 [AddComponentMenu("MyGame/assembly/SkyPort")]
 public class SkyPort : MonoBehaviour {
 
-	private const int PLAYER_RUN = 0;
-
-	private const int PLAYER_FLYING = 5;
-
 	void Start () {
 	
 	}
@@ -25,10 +21,10 @@ public class SkyPort : MonoBehaviour {
 			GameManager.Instance.openFlashGameScreen();
 			// Each portal toggles the state, so one portal sends the player into flight and the
 			// next brings them back to running.
-			if( Player.Instance.state==PLAYER_FLYING ){
-				Player.Instance.state = PLAYER_RUN;
+			if( Player.Instance.state==Player.SKY ){
+				Player.Instance.state = Player.NORMAL;
 			}else{
-				Player.Instance.state = PLAYER_FLYING;
+				Player.Instance.state = Player.SKY;
 				GameManager.Instance.openStepAlert("天空幻境");
 			}
 			GameManager.Instance.myAudio.PlayOneShot(GameManager.Instance.flySound);
