@@ -307,9 +307,7 @@ public class StepManager : MonoBehaviour
         if(_stepFourTimer>0)
         {
             _stepFourTimer-=Time.deltaTime;
-            // Uses 60 directly rather than BUILD_DISTANCE, so changing that constant does not
-            // affect this stage.
-            if((last_MapBlock.position.z - Player.Instance.myTransform.position.z) < 60)
+            if((last_MapBlock.position.z - Player.Instance.myTransform.position.z) < BUILD_DISTANCE)
             {
 
                 int index = Mathf.RoundToInt(Random.value * (stepFourMapBlock.Length - 1));
