@@ -90,8 +90,6 @@ public class GameManager : MonoBehaviour {
 	public	AudioClip			bossBuildSound;
 	public	AudioClip			bossHitSound;
 
-	private	Vector3				_temPos;
-	private	Transform			_temTran;
 	private	int					_temDis;
 	
 	/// <summary>

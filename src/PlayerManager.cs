@@ -122,10 +122,6 @@ public class PlayerManager : MonoBehaviour {
 
 
 
-	private Transform _temTran;
-
-
-
 
 
 	/// <summary>
