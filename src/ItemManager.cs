@@ -38,7 +38,7 @@ public class ItemManager : MonoBehaviour
 		GameObject alertContentObj = GameObject.Find("UI Root/Container/alertPage/content");
 		_alertContent = alertContentObj.GetComponent<UILabel>();
 		_alertButton = GameObject.Find("UI Root/Container/alertPage/button");
-		UIEventListener.Get(_alertButton).onClick = hidAlert;
+		UIEventListener.Get(_alertButton).onClick = hideAlert;
 		// The alert is hidden only after its child label was found, since Find does not return
 		// inactive objects.
 		_alertPage.SetActive(false);
@@ -105,7 +105,7 @@ public class ItemManager : MonoBehaviour
 		_alertContent.text = txt;
 	}
 	// 隐藏提示信息
-	private void hidAlert(GameObject go)
+	private void hideAlert(GameObject go)
 	{
 		_alertPage.SetActive(false);
 	}

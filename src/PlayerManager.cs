@@ -292,21 +292,21 @@ public class PlayerManager : MonoBehaviour {
 
 		_points = new UISprite[showRoles.Length+1];
 
-		GameObject parentTran = GameObject.Find("UI Root/Container/points");
+		GameObject parentObj = GameObject.Find("UI Root/Container/points");
 
-		float _parentX = -(_points.Length*28)*0.5f;
+		float parentX = -(_points.Length*28)*0.5f;
 
 		for( int i=0; i<_points.Length; i++ ){
 
 			_points[i] = (UISprite)Instantiate(pointPre);
 
-			_points[i].transform.parent =parentTran.transform;
+			_points[i].transform.parent =parentObj.transform;
 
 			_points[i].name = "point"+i;
 
 			_points[i].transform.localScale = new Vector3(1, 1, 1);
 
-			_points[i].transform.localPosition = new Vector3(28*i+_parentX, 0, 0);
+			_points[i].transform.localPosition = new Vector3(28*i+parentX, 0, 0);
 
 		}
 
