@@ -164,7 +164,8 @@ public static class Scenes
 
 	static void Put(GameObject group, int itemID, float x, float z) { MakeItem(Child(group, "item" + itemID, x, z), itemID); }
 
-	static GameObject MakeItem(GameObject go, int itemID)
+	/// <summary>An Item of that kind in a box of its size; the tests place them too.</summary>
+	public static GameObject MakeItem(GameObject go, int itemID)
 	{
 		go.AddComponent<Item>().itemID = itemID;
 		// Walls stand 2 high, a low wall 0.6, so that a jump clears it; missiles face the runner.

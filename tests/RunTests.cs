@@ -22,11 +22,7 @@ public class RunTests : GameTest
 	/// <summary>An item of that kind on the ground, dz ahead of the runner.</summary>
 	static GameObject Place(int itemID, float x, float dz)
 	{
-		var go = new GameObject("placed" + itemID);
-		go.AddComponent<Item>().itemID = itemID;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, 0.5f, 0);
-		box.size = new Vector3(0.6f, 1, 0.6f);
+		GameObject go = Scenes.MakeItem(new GameObject("placed" + itemID), itemID);
 		go.transform.position = new Vector3(x, 0, Z + dz);
 		return go;
 	}
@@ -248,7 +244,6 @@ public class RunTests : GameTest
 	{
 		StartRun("DaiNa_HpLevel=1");
 		GameObject missile = Place(Item.MISSILE, 0, 45);
-		missile.transform.rotation = Quaternion.Euler(0, 180, 0);
 		float z = missile.transform.position.z;
 		Frames(1);
 		Assert.Equal(z, missile.transform.position.z);
